@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+public class ButtonInScroll : MonoBehaviour
+{
+    GraphicRaycaster gr;
+    PointerEventData ped;
+
+    Vector2 touchLocation;
+    Vector2 endLocation;
+
+    public UnityEvent touchFunction;
+
+    void Awake()
+    {
+        gr = transform.root.GetComponent<GraphicRaycaster>();
+        ped = new PointerEventData(null);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            Vector2 v2 = Input.mousePosition;
+            touchLocation = v2;
+        }
+
+        if (Input.GetMouseButtonUp(0))
+        {
+            Vector2 v2 = Input.mousePosition;
+            endLocation = v2;
+            float distance = 0;
+            distance = Mathf.Sqrt(Mathf.Pow(touchLocation.x - endLocation.x, 2) + Mathf.Pow(touchLocation.y - endLocation.y, 2));
+            ped.position = Input.mousePosition;
+            List<RaycastResult> result = new List<RaycastResult>();
+            gr.Raycast(ped, result);
+            if (distance <= 10)
+            {
+                if (result.Count > 0 && result[0].gameObject == this.gameObject && touchFunction != null)
+                {
+                    touchFunction.Invoke();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CSVDataManager : MonoBehaviour
+{
+    public static CSVDataManager instance;
+    public static List<Dictionary<string, object>> normalOil;
+    private void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+            normalOil = CSVReader.Read("normalOils");
+
+        }
+        else
+        {
+            Destroy(this.gameObject);
+        }
+    }
+
+    public ulong GetValueFromNormal(string arg, int index)
+    {
+        string str = normalOil[index][arg].ToString();
+        str = SignificantFiguresToValidationUlongString(str);
+        return System.Convert.ToUInt64(str);
+    }
+
+    public string SignificantFiguresToValidationUlongString(string str)
+    {
+        string result = str;
+        if (str.Contains("E"))
+        {
+            float a = float.Parse(result.Substring(0, result.IndexOf("E")));
+            int b = int.Parse(result.Substring(result.IndexOf("+")+1, result.Length - result.IndexOf("+")-1));
+            
+            int c = 0;
+            for (; c < b; c++)
+            {
+                if (a == (int)a)
+                    break;
+                a *= 10;
+            }
+            b -= c;
+            string d = string.Empty;
+            for (c = 0; c < b; c++)
+            {
+                d += "0";
+            }
+            result = a.ToString() + d;
+        }
+        return result;
+    }
+}

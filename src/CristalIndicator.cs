@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class CristalIndicator : MonoBehaviour
+{
+    void Update()
+    {
+        GetComponent<Text>().text = PlayerData.cristal.ToString();    
+    }
+}
