@@ -53,7 +53,10 @@ public class BasecampObjects : MonoBehaviour
 
     void BasecampRelicFunction()
     {
-
+        ChangeModeUi.canChange = false;
+        GameObject.Find("player").GetComponent<PlayerMoveManager>().canMove = false;
+        TouchManager.canTouch = false;
+        relicCanvas.SetActive(true);
     }
 
     void BasecampPaintingFunction()

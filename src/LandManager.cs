@@ -146,7 +146,7 @@ public class LandManager : MonoBehaviour {
             for (int posY = 0; posY < mapSize; posY++) {
                 for (int posX = 0; posX < mapSize; posX++) {
                     if(mapBoolArray[posX + posY * mapSize] && rocketPosition != new Vector2(posX,posY) && chestPosition != new Vector2(posX,posY)) {
-                        GameObject.Find("player").transform.position = new Vector3(posX,posY / 0.72f + 0.6f , -2);
+                        GameObject.Find("player").transform.position = new Vector3(posX,posY * 0.72f + 0.6f , -2);
                         GameObject.Find("player").GetComponent<TouchManager>().currentPosition = new Vector2(posX,posY);
                         return;
                     }

@@ -58,7 +58,7 @@ public class LandScript : MonoBehaviour
             {
                 GetComponent<LandOilIndicator>().SetOilLevel(level);
                 maxHp = (int)CSVDataManager.instance.GetValueFromNormal("hp", level - 1);
-                maxEarnCount = (int)CSVDataManager.instance.GetValueFromNormal("oilCount", level - 1);
+                earnCount = (int)CSVDataManager.instance.GetValueFromNormal("oilCount", level - 1);
                 earnOil = CSVDataManager.instance.GetValueFromNormal("money", level - 1);
                 properLevel = (int)CSVDataManager.instance.GetValueFromNormal("level", level - 1);
             }
@@ -72,7 +72,7 @@ public class LandScript : MonoBehaviour
                 }
 
                 maxHp = (int)CSVDataManager.instance.GetValueFromNormal("hp", -level - 1) * 8;
-                maxEarnCount = (int)CSVDataManager.instance.GetValueFromNormal("oilCount", -level - 1);
+                earnCount = (int)CSVDataManager.instance.GetValueFromNormal("oilCount", -level - 1);
                 earnOil = CSVDataManager.instance.GetValueFromNormal("money", -level - 1);
                 earnOil *= 20;
                 properLevel = (int)CSVDataManager.instance.GetValueFromNormal("level", -level - 1);

@@ -57,8 +57,9 @@ public class RelicDisplayManager : MonoBehaviour
         targetFrame.SetActive(false);
         if(savedFunc != null)
         {
-            savedFunc.Invoke();
+            UnityAction func = savedFunc;
             savedFunc = null;
+            func.Invoke();
         }
     }
 

@@ -60,8 +60,8 @@ public class SaveManager : MonoBehaviour {
         new MainSave(SaveGame.Load<MainSave>("playerData"));
     }
 
-    public static ObscuredString[] LoadArray(ObscuredString[] loadArray, int outputLength, string blank){
-        ObscuredString[] outputArray = new ObscuredString[outputLength];
+    public static T[] LoadArray<T>(T[] loadArray, int outputLength, T blank){
+        T[] outputArray = new T[outputLength];
 
         if(loadArray != null) {
             for(int i=0;i<outputLength;i++) {
