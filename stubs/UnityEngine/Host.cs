@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -188,16 +189,24 @@ namespace UnityEngine
             return type == null ? "No type " + typeName : typeName + " { " + Fields(type, BindingFlags.Static | BindingFlags.Public) + " }";
         }
 
+        /// <summary>Active objects as a tree, with their texts; repeated leaves are counted once.</summary>
         public static string SceneTree()
         {
             var s = new System.Text.StringBuilder("scene " + Engine.activeScene);
-            void Tree(Transform t, int depth)
+            string Label(Transform t) => t.name + (t.GetComponent<Text>() is Text x && x.text != "" ? " \"" + x.text + "\"" : "");
+            void Tree(List<Transform> level, int depth)
             {
-                if (!t.gameObject.activeInHierarchy) return;
-                s.Append("\n" + new string(' ', depth * 2) + t.name);
-                foreach (var c in t.children.ToList()) Tree(c, depth + 1);
+                var shown = level.Where(t => t.gameObject.activeInHierarchy).ToList();
+                for (int i = 0; i < shown.Count; i++)
+                {
+                    int n = 1;
+                    while (shown[i].childCount == 0 && i + n < shown.Count && shown[i + n].childCount == 0 && Label(shown[i + n]) == Label(shown[i])) n++;
+                    s.Append("\n" + new string(' ', depth * 2) + Label(shown[i]) + (n > 1 ? " x" + n : ""));
+                    Tree(shown[i].children.ToList(), depth + 1);
+                    i += n - 1;
+                }
             }
-            foreach (var g in Engine.Objects.Where(o => o.transform.parent == null).ToList()) Tree(g.transform, 0);
+            Tree(Engine.Objects.Where(o => o.transform.parent == null).Select(o => o.transform).ToList(), 0);
             return s.ToString();
         }
     }
