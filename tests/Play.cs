@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -13,6 +15,12 @@ public static class Play
 {
     public static readonly List<string> log = new List<string>();
     static RankingServer server;
+
+    /// <summary>The game's static fields as they were before any scene ran.</summary>
+    static readonly Dictionary<FieldInfo, object> initial = new[] { typeof(PlayerData), typeof(ChangeModeUi), typeof(TouchManager),
+            typeof(PlayerMoveManager), typeof(SwitchingButtonScript), typeof(SaveManager), typeof(RelicDisplayManager), typeof(OnlineManager) }
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
 
     static Play()
     {
@@ -25,18 +33,13 @@ public static class Play
     }
 
     /// <summary>Clears the engine and the game's statics, points saves at a new folder, loads the scene.</summary>
-    public static void Start(string scene = "GameScene", string saveDir = null, int seed = 1)
+    public static void Start(string scene = "GameScene", string saveDir = null, int seed = 1, Action setup = null)
     {
         Engine.Reset();
-        foreach (var t in new[] { typeof(PlayerData), typeof(ChangeModeUi), typeof(TouchManager), typeof(PlayerMoveManager), typeof(SwitchingButtonScript), typeof(SaveManager) })
-            t.TypeInitializer?.Invoke(null, null);
-        PlayerData.money = 0;
-        PlayerData.cristal = 0;
-        PlayerData.relicList = null;
-        PlayerData.isCostumeUnlocked = null;
-        SaveManager.isLoaded = false;
+        foreach (var pair in initial) pair.Key.SetValue(null, pair.Value);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir ?? NewSaveDir());
         UnityEngine.Random.InitState(seed);
+        setup?.Invoke();
         log.Clear();
         Debug.exceptionCount = 0;
         Engine.LoadSceneNow(scene);
@@ -48,6 +51,23 @@ public static class Play
     public static void Do(params string[] lines)
     {
         foreach (string line in lines) Host.Execute(line);
+    }
+
+    /// <summary>One tile along a pad: press it, let go at once, wait for the player to settle.</summary>
+    public static void Step(string pad, int tiles = 1)
+    {
+        for (int i = 0; i < tiles; i++) Do("press " + pad, "release " + pad, "wait 0.6");
+    }
+
+    public static PlayerMoveManager Player => Find("player").GetComponent<PlayerMoveManager>();
+
+    /// <summary>Puts the player on grid tile (x, y) as if it had walked there.</summary>
+    public static void PutPlayerOn(int x, int y)
+    {
+        Vector3 at = LandManager.instance.GetWorldPositionFromXY(new Vector3(x, y));
+        Player.transform.position = at;
+        Player.SetDestination(at);
+        Do("wait 0.1");
     }
 
     public static GameObject Find(string name) => Host.Resolve(name);
