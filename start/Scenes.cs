@@ -333,9 +333,8 @@ public static class Scenes
         var item = UI("relicItem", null, 0, 0, 190, 190, Img, typeof(RelicItem), typeof(ButtonInScroll));
         NoRaycast(UI("relicImage", item, 0, 10, 150, 150, Img));
         NoRaycast(UI("relicRank", item, 0, -70, 150, 50, Txt, typeof(Outline)));
-        (item.GetComponent<ButtonInScroll>().touchFunction = new UnityEvent()).AddPersistentListener(item.GetComponent<RelicItem>(), "GetTouched");
+        item.GetComponent<ButtonInScroll>().touchFunction.AddPersistentListener(item.GetComponent<RelicItem>(), "GetTouched");
         relicList.relicItemPrefab = Prefab(item);
-        relicList.relicItems = new GameObject[0];
         var circle = UI<RelicCircle>("Circle", relic, -561, 76, 300, 300, Img);
         var enchant = UI("EnchantGroup", circle.gameObject, 0, 0, 600, 600);
         circle.enchantRelicImages = Enumerable.Range(0, 5).Select(i =>
@@ -379,7 +378,7 @@ public static class Scenes
         sb.oilCost = UI("stageCost", stageButton, 0, -200, 380, 80, Img);
         UI("stageCostText", sb.oilCost, 0, 0, 380, 80, Txt);
         foreach (Transform t in stageButton.transform) { NoRaycast(t.gameObject); foreach (Transform c in t) NoRaycast(c.gameObject); }
-        (stageButton.GetComponent<ButtonInScroll>().touchFunction = new UnityEvent()).AddPersistentListener(sb, "SetStage");
+        stageButton.GetComponent<ButtonInScroll>().touchFunction.AddPersistentListener(sb, "SetStage");
         UI<StageSelectUiManager>("StageSelectContent", stages, -850, 300, 1700, 0).buttonPrefab = Prefab(stageButton);
         CloseButton("StageSelectClose", stages, 850, 450);
         stages.SetActive(false);

@@ -368,15 +368,32 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>As Unity's serializer does for a scene's scripts: empty arrays, lists and strings, not null.</summary>
+        internal static void SerializedDefaults(Component c)
+        {
+            foreach (var f in SerializedFields(c.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(c) != null || typeof(Delegate).IsAssignableFrom(t.IsArray ? t.GetElementType() : t)) continue;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || typeof(UnityEventBase).IsAssignableFrom(t)) f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                        && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                        yield return f;
+        }
+
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.Attributes.HasFlag(FieldAttributes.NotSerialized) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (CopyValue(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
-                }
+            foreach (var f in SerializedFields(src.GetType()))
+                if (CopyValue(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
         }
 
         static bool CopyValue(object value, Dictionary<Object, Object> map, out object result)

@@ -78,7 +78,8 @@ namespace UnityEngine
             components.Add(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(r.type) == null) AddComponent(r.type);
-            if (activeInHierarchy && !Engine.building) Engine.Wake(c);
+            if (Engine.building || isPrefab) Engine.SerializedDefaults(c);
+            else if (activeInHierarchy) Engine.Wake(c);
             return c;
         }
 
