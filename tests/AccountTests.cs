@@ -75,6 +75,17 @@ public class AccountTests
     }
 
     [Fact]
+    public void UpgradingBelowEveryListedScoreStillPricesTheNextLevel()
+    {
+        Play.Start(setup: () => { PlayerData.userId = "newdevice"; PlayerData.money = 100; });
+        new WWW(Url + "postScore?id=newdevice&score=50");
+        Play.Step("padDown", 2);
+        Play.Do("click RankingClose", "press UpgradeDrill", "release UpgradeDrill");
+        Assert.Equal("20 $", Play.Text("UpgradeDrill/drillPrice"));
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Fact]
     public void RankOutsideTheTopTenShowsAPercentage()
     {
         Play.Start(setup: () => { PlayerData.userId = "lowrank"; PlayerData.highestDrilLevel = 1; });
