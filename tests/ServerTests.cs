@@ -5,6 +5,13 @@ public class ServerTests
 {
     static string Url => "http://127.0.0.1:" + Scenes.Port + "/";
 
+    static string OwnServer()
+    {
+        var server = new RankingServer(0);
+        server.Start();
+        return "http://127.0.0.1:" + server.Port + "/";
+    }
+
     [Fact]
     public void Base64SaveRoundTripsUnchanged()
     {
@@ -17,7 +24,7 @@ public class ServerTests
     [Fact]
     public void RankingKeepsTheBestScoreAndRanksItFirst()
     {
-        Play.Start();
+        string Url = OwnServer();
         Assert.Equal("99", new WWW(Url + "getTopRanking?id=stranger").text);
         new WWW(Url + "postScore?id=zed&score=40");
         new WWW(Url + "postTopScore?id=zed&score=7");
