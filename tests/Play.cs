@@ -24,6 +24,7 @@ public static class Play
 
     static Play()
     {
+        if (Directory.Exists(saves)) Directory.Delete(saves, true);
         Debug.output = TextWriter.Null;
         Debug.logged += line => log.Add(line);
         server = new RankingServer(0);
@@ -46,7 +47,10 @@ public static class Play
         Engine.Frame();
     }
 
-    public static string NewSaveDir() => Directory.CreateTempSubdirectory("game-save").FullName;
+    static readonly string saves = Path.Combine(Path.GetTempPath(), "game-test-saves");
+    static int saveCount;
+
+    public static string NewSaveDir() => Directory.CreateDirectory(Path.Combine(saves, (++saveCount).ToString())).FullName;
 
     public static void Do(params string[] lines)
     {
