@@ -93,14 +93,21 @@ namespace UnityEngine
 
         static void EndFrame() { Engine.Frame(); Input.Clear(); }
 
+        /// <summary>Mouse button 0 down or up at the object's screen point (moved by offset), and its trigger.</summary>
+        static Vector2 Pointer(GameObject g, bool down, Vector2 offset = default)
+        {
+            Vector2 p = ScreenPoint(g) + offset;
+            Input.mousePosition = p;
+            if (down) Input.mouseDown = true; else Input.mouseUp = true;
+            Fire(g, down ? EventTriggerType.PointerDown : EventTriggerType.PointerUp, p);
+            return p;
+        }
+
         public static void Press(string name)
         {
             var g = Target(name);
             if (g == null) return;
-            Vector2 p = ScreenPoint(g);
-            Input.mousePosition = p;
-            Input.mouseDown = true;
-            Fire(g, EventTriggerType.PointerDown, p);
+            Pointer(g, true);
             pressed = g;
             EndFrame();
         }
@@ -109,10 +116,7 @@ namespace UnityEngine
         {
             var g = Target(name);
             if (g == null) return;
-            Vector2 p = ScreenPoint(g);
-            Input.mousePosition = p;
-            Input.mouseUp = true;
-            Fire(g, EventTriggerType.PointerUp, p);
+            Vector2 p = Pointer(g, false);
             if (pressed == g)
             {
                 Fire(g, EventTriggerType.PointerClick, p);
@@ -127,16 +131,9 @@ namespace UnityEngine
         {
             var g = Target(name);
             if (g == null) return;
-            Vector2 p = ScreenPoint(g);
-            Input.mousePosition = p;
-            Input.mouseDown = true;
-            Fire(g, EventTriggerType.PointerDown, p);
+            Pointer(g, true);
             EndFrame();
-            p += new Vector2(dx, dy);
-            Input.mousePosition = p;
-            Input.mouseUp = true;
-            Fire(g, EventTriggerType.PointerUp, p);
-            Fire(g, EventTriggerType.PointerExit, p);
+            Fire(g, EventTriggerType.PointerExit, Pointer(g, false, new Vector2(dx, dy)));
             EndFrame();
         }
 
