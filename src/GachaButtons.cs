@@ -13,6 +13,7 @@ public class GachaButtons : MonoBehaviour
             PlayerData.cristal -= price;
             int[] gachaResult = RelicManager.instance.Gacha(percentages, lowestLevel);
             RelicManager.instance.AddRelicWithSort(gachaResult[0], gachaResult[1]);
+            GameObject.Find("RelicListUi").GetComponent<RelicListUi>().UpdateList();
             RelicDisplayManager.instance.ShowDisplay(gachaResult[0], gachaResult[1]);
         }
     }

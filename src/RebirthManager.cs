@@ -44,6 +44,7 @@ public class RebirthManager : MonoBehaviour
     {
         int[] relicAddInfo = RelicManager.instance.Gacha(percentages, lowestLevel);
         RelicManager.instance.AddRelicWithSort(relicAddInfo[0], relicAddInfo[1]);
+        GameObject.Find("RelicListUi").GetComponent<RelicListUi>().UpdateList();
 
         RelicDisplayManager.instance.ShowDisplay(relicAddInfo[0], relicAddInfo[1]);
         RelicDisplayManager.instance.ShowDisplayWithPauseAndNextFunction(relicAddInfo[0], relicAddInfo[1], CallNextFunction);

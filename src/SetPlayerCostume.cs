@@ -12,6 +12,7 @@ public class SetPlayerCostume : MonoBehaviour
     public void SetCostume(int id, string col)
     {
         PlayerData.currentCostumeId = id;
+        PlayerData.currentCostumeColor = col;
         Sprite[] costumesetR = new Sprite[6];
 
         for(int i =0; i < 6; i++)

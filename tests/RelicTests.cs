@@ -33,6 +33,9 @@ public class RelicTests
         Assert.EndsWith(new[] { "Lucky Coin", "Ancient Drill Bit", "Oil Lamp" }[int.Parse(rc[1])], Play.Text("RelicDisplayText"));
         Play.Do("click RelicDisplayClose");
         Assert.Null(Play.Find("RelicDisplayFrame"));
+        Assert.Equal(3, Play.Find("RelicListUi").transform.childCount);
+        Play.Do("click " + Item(0));
+        Assert.StartsWith(Play.Get<RelicItem>(Item(0)).transform.GetChild(1).GetComponent<Text>().text + " ", Play.Text("InventoryText"));
         Play.Do("click GachaButton");
         Assert.Equal(3, Relics.Length);
         Play.Do("click GachaAdButton");
@@ -138,6 +141,7 @@ public class RelicTests
         Assert.False(Play.Player.canMove);
         Play.Do("click RelicDisplayClose");
         Assert.Equal(2, Relics.Length);
+        Assert.Equal(2, Play.Find("RelicListUi").transform.childCount);
         Assert.NotNull(Play.Find("RelicDisplayFrame"));
         Assert.Equal(400, (int)PlayerData.drilLevel);
         Play.Do("click RelicDisplayClose");

@@ -129,6 +129,7 @@ public class ShopPaintingTests
         Assert.Equal(0f, Play.Find("PaintingPopup").transform.localScale.x, 2);
         Assert.Equal(2, (int)PlayerData.cristal);
         Assert.Equal("br", (string)PlayerData.isCostumeUnlocked[0]);
+        Assert.Equal("red", (string)PlayerData.currentCostumeColor);
         Assert.Equal("Sprites/costume/0/red/frame3", Play.Get<AdvancedAnimator>("player").animationResources[0].name);
         Assert.Contains("\"br\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerData")));
         Play.Do("click ColorBasic", "click ColorRed", "wait 0.6");
