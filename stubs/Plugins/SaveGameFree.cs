@@ -31,8 +31,6 @@ namespace BayatGames.SaveGameFree
             if (!File.Exists(PathOf(identifier))) return default;
             using (var stream = File.OpenRead(PathOf(identifier))) return Serializer.Deserialize<T>(stream, DefaultEncoding);
         }
-
-        public static bool Exists(string identifier) => File.Exists(PathOf(identifier));
     }
 }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         static readonly List<string> sceneOrder = new List<string>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static bool building;
-        static bool prefabMode;
         static string pendingScene;
         internal static string activeScene = "";
         internal static double time;
@@ -41,19 +40,6 @@ namespace UnityEngine
             if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
         }
 
-        /// <summary>Creates a template outside the scene: no messages, not found by Find.</summary>
-        public static GameObject Prefab(string name, params Type[] components)
-        {
-            prefabMode = true;
-            try
-            {
-                var go = new GameObject(name);
-                foreach (var t in components) go.AddComponent(t);
-                return go;
-            }
-            finally { prefabMode = false; }
-        }
-
         public static void MakePrefab(GameObject go)
         {
             foreach (var t in go.transform.Walk())
@@ -65,7 +51,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            if (prefabMode) { go.isPrefab = true; return; }
             objects.Add(go);
         }
 

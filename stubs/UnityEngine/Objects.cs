@@ -44,7 +44,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, isPrefab, keepOnLoad, awoken;
+        internal bool active = true, isPrefab, keepOnLoad;
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
@@ -86,7 +86,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() where T : Component => transform.Walk().Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c != null);
 
         public static GameObject Find(string name) => Engine.Find(name);
     }
@@ -99,7 +98,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -116,7 +114,6 @@ namespace UnityEngine
                     Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,7 +149,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
         public Quaternion rotation { get => new Quaternion { eulerAngles = localEulerAngles }; set => localEulerAngles = value.eulerAngles; }
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
 
         static float Div(float a, float b) => b == 0 ? a : a / b;
         static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
@@ -177,9 +173,6 @@ namespace UnityEngine
         List<Transform> Siblings => parentTransform?.children;
         public void SetAsFirstSibling() { if (Siblings != null) { Siblings.Remove(this); Siblings.Insert(0, this); } }
         public void SetAsLastSibling() { if (Siblings != null) { Siblings.Remove(this); Siblings.Add(this); } }
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
-
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
 
     public class RectTransform : Transform

@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, R = 114, S = 115, W = 119 }
+    public enum KeyCode { None = 0, A = 97, D = 100, R = 114, S = 115, W = 119 }
 
     public class Camera : Behaviour
     {
@@ -52,7 +52,6 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath => AppContext.BaseDirectory;
     }
 
     public static class Debug
@@ -63,7 +62,6 @@ namespace UnityEngine
 
         static void Write(string line) { output.WriteLine(line); logged?.Invoke(line); }
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception e)
         {

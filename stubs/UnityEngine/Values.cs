@@ -56,7 +56,6 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles;
         public static Quaternion identity => new Quaternion();
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
         public override string ToString() => eulerAngles.ToString();
     }
 
@@ -87,7 +86,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Atan(float f) => (float)Math.Atan(f);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
     }
 
     public static class Random
@@ -96,14 +94,11 @@ namespace UnityEngine
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
     }
 
     public static class Time
     {
         public static float deltaTime => Engine.FrameTime;
-        public static float unscaledDeltaTime => Engine.FrameTime;
         public static float time => (float)Engine.time;
-        public static int frameCount => (int)Engine.frame;
     }
 }
