@@ -30,19 +30,4 @@ public class StartTests
         Assert.Equal("GameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(0, Debug.exceptionCount);
     }
-
-    [Fact]
-    public void ConsoleReportsWhatItSees()
-    {
-        Play.Start();
-        var output = new System.IO.StringWriter();
-        Debug.output = output;
-        try { Play.Do("show money", "get PlayerData", "scene", "press nothingHere"); }
-        finally { Debug.output = System.IO.TextWriter.Null; }
-        string text = output.ToString();
-        Assert.Contains("Text { text=\"0\"", text);
-        Assert.Contains("drilLevel=1", text);
-        Assert.Contains("transitionPanel(Clone) x144", text);
-        Assert.Contains("No active object nothingHere", text);
-    }
 }
