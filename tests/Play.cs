@@ -29,6 +29,7 @@ public static class Play
         Debug.logged += line => log.Add(line);
         server = new RankingServer(0);
         server.Start();
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Stop();
         Environment.SetEnvironmentVariable("RANKING_PORT", server.Port.ToString());
         Scenes.Register();
     }
