@@ -262,7 +262,6 @@ namespace UnityEngine
         internal static void RequestScene(string name) => pendingScene = name;
 
         internal static int SceneIndex(string name) => sceneOrder.IndexOf(name);
-        internal static string SceneName(int index) => sceneOrder[index];
 
         /// <summary>Destroys all but the kept roots, builds the scene, then wakes it.</summary>
         public static void LoadSceneNow(string name)
