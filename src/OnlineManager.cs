@@ -231,6 +231,7 @@ public class OnlineManager : MonoBehaviour
     {
         WWW wwwUrl = new WWW(serverAddress + "uploadSave?id=" + PlayerData.userId + "&data=" + Base64Encoding(jsonData.ToString()));
         yield return wwwUrl;
+        PopupManager.instance.Popup(objectIndex.saveDataSuccess, null);
     }
 
     //본클라의 save를 덮어씌움

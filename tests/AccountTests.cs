@@ -106,7 +106,8 @@ public class AccountTests
         PlayerData.isCostumeUnlocked[1] = "bg";
         PlayerData.relicList.Add("2/1");
         new WWW(Url + "register?id=cloudy&pw=" + Hash("pw"));
-        Play.Do("click SettingButton", "click CloudSaveButton");
+        Play.Do("click SettingButton", "click CloudSaveButton", "wait 1");
+        Assert.Equal(1f, Shown("SaveDataSuccessPopup"));
 
         Play.Start();
         OnlineManager.instance.SaveCloud();
