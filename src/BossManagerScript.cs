@@ -109,7 +109,8 @@ public class BossManagerScript : MonoBehaviour
         if((ulong)playerOil >= (ulong)bossOil)
         {
             PlayerData.currentStage += 1;
-            PlayerData.stageUnlock = PlayerData.currentStage;
+            if (PlayerData.currentStage > PlayerData.stageUnlock)
+                PlayerData.stageUnlock = PlayerData.currentStage;
             boss.transform.DOMoveX(Screen.width / 2 + 200, 1);
             readyText.GetComponent<Localize>().SetTerm("Victory");
             winParticle.GetComponent<ParticleSystem>().Play();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class CSVDataManager : MonoBehaviour
@@ -21,7 +22,7 @@ public class CSVDataManager : MonoBehaviour
 
     public ulong GetValueFromNormal(string arg, int index)
     {
-        string str = normalOil[index][arg].ToString();
+        string str = System.Convert.ToString(normalOil[index][arg], CultureInfo.InvariantCulture);
         str = SignificantFiguresToValidationUlongString(str);
         return System.Convert.ToUInt64(str);
     }
@@ -31,13 +32,13 @@ public class CSVDataManager : MonoBehaviour
         string result = str;
         if (str.Contains("E"))
         {
-            float a = float.Parse(result.Substring(0, result.IndexOf("E")));
+            decimal a = decimal.Parse(result.Substring(0, result.IndexOf("E")), NumberStyles.Float, CultureInfo.InvariantCulture);
             int b = int.Parse(result.Substring(result.IndexOf("+")+1, result.Length - result.IndexOf("+")-1));
             
             int c = 0;
             for (; c < b; c++)
             {
-                if (a == (int)a)
+                if (a == decimal.Truncate(a))
                     break;
                 a *= 10;
             }
@@ -47,7 +48,7 @@ public class CSVDataManager : MonoBehaviour
             {
                 d += "0";
             }
-            result = a.ToString() + d;
+            result = a.ToString("G29", CultureInfo.InvariantCulture) + d;
         }
         return result;
     }

@@ -16,6 +16,7 @@ public class ColorButtons : MonoBehaviour
         displayManager = GameObject.Find("UpDisplay").GetComponent<PaintingDisplay>();
         if (PlayerData.currentCostumeColor == myColor)
         {
+            displayManager.displayColorCode = colorCode;
             transform.localScale = new Vector2(1f, 1f);
             GetComponent<Image>().color = new Color(1, 1, 1f);
         }

@@ -189,7 +189,7 @@ public class OnlineManager : MonoBehaviour
     public string SHA256Hash(string data)
     {
         SHA256 sha256 = new SHA256Managed();
-        byte[] hash = sha256.ComputeHash(System.Text.Encoding.ASCII.GetBytes(data));
+        byte[] hash = sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(data));
         System.Text.StringBuilder SB = new System.Text.StringBuilder();
         foreach (var b in hash)
         {
@@ -229,7 +229,7 @@ public class OnlineManager : MonoBehaviour
     }
     IEnumerator SaveCoroutine(JSONObject jsonData)
     {
-        WWW wwwUrl = new WWW(serverAddress + "uploadSave?id=" + PlayerData.userId + "&data=" + Base64Encoding(jsonData.ToString()));
+        WWW wwwUrl = new WWW(serverAddress + "uploadSave?id=" + PlayerData.userId + "&data=" + System.Uri.EscapeDataString(Base64Encoding(jsonData.ToString())));
         yield return wwwUrl;
         PopupManager.instance.Popup(objectIndex.saveDataSuccess, null);
     }

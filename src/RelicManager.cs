@@ -96,7 +96,10 @@ public class RelicManager : MonoBehaviour {
     public void QuickSortRelic() {
         System.Collections.Generic.List<ObscuredString> relics = PlayerData.relicList;
 
-        if(relics.Count <= 1) return;
+        if(relics.Count <= 1) {
+            UpdateRelicEffects();
+            return;
+        }
 
         int[,] buildRelicList = new int[relics.Count, 2];
         for (int i = 0; i < relics.Count; i++) {

@@ -215,8 +215,8 @@ public class TransitionManager : MonoBehaviour
             else
             {
                 //y = (direction.y / direction.x) * x
-                int startX = (int)(direction.x) * screenWidth / 2;
-                int startY = (int)(direction.y) * screenHeight / 2;
+                int startX = (int)(direction.x * screenWidth / 2);
+                int startY = (int)(direction.y * screenHeight / 2);
 
                 float slope = (float)startY / (float)startX;
                 float targSlope = -1 / slope;
@@ -379,8 +379,8 @@ public class TransitionManager : MonoBehaviour
             else
             {
                 //y = (direction.y / direction.x) * x
-                int startX = (int)(direction.x) * screenWidth / 2;
-                int startY = (int)(direction.y) * screenHeight / 2;
+                int startX = (int)(direction.x * screenWidth / 2);
+                int startY = (int)(direction.y * screenHeight / 2);
 
                 float slope = (float)startY / (float)startX;
                 float targSlope = -1 / slope;

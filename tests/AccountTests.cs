@@ -36,14 +36,14 @@ public class AccountTests
     public void LoginTakesTheRightPasswordOnly()
     {
         Play.Start();
-        new WWW(Url + "register?id=digger2&pw=" + Hash("open"));
+        new WWW(Url + "register?id=digger2&pw=" + Hash("öffnen"));
         OpenSetting("LoginFrameButton");
-        Play.Do("type LoginId digger2", "type LoginPw wrong", "click LoginButton", "wait 0.6");
+        Play.Do("type LoginId digger2", "type LoginPw äffnen", "click LoginButton", "wait 0.6");
         Assert.Equal(1f, Shown("FailPopup"), 2);
         Assert.Null(Play.Find("UserFrame"));
-        Play.Do("click FailPopupClose", "type LoginPw open", "click LoginButton", "wait 0.1");
+        Play.Do("click FailPopupClose", "type LoginPw öffnen", "click LoginButton", "wait 0.1");
         Assert.Equal("ID : digger2", Play.Text("userIdText"));
-        Assert.Equal("open", PlayerData.userPassword);
+        Assert.Equal("öffnen", PlayerData.userPassword);
     }
 
     [Fact]

@@ -158,4 +158,16 @@ public class BaseCampStageTests
         Assert.Equal(new Vector2(4, 4), Play.Player.currentPos);
         Assert.Equal(0, Debug.exceptionCount);
     }
+
+    [Fact]
+    public void ATransitionAlongAUnitDiagonalCoversLoadsAndUncovers()
+    {
+        Play.Start();
+        var before = LandManager.instance;
+        TransitionManager.instance.LoadSceneWithTransition(0, new Vector2(-0.7071f, -0.7071f), 0.7f);
+        Play.Do("wait 3");
+        Assert.NotSame(before, LandManager.instance);
+        foreach (GameObject panel in TransitionManager.instance.transitionPanels)
+            Assert.Equal(0f, panel.transform.localScale.x, 2);
+    }
 }

@@ -61,14 +61,15 @@ public class BossTests
     }
 
     [Fact]
-    public void ATieCountsAsAWin()
+    public void ATieCountsAsAWinAndKeepsAHigherUnlock()
     {
-        Play.Start("BossScene");
+        Play.Start("BossScene", setup: () => PlayerData.stageUnlock = 5);
         Play.Do("wait 4.4");
         Play.Get<PlayerScript>("player").power = 0;
         Play.Do("wait 16");
         Assert.Equal(0UL, (ulong)Duel.playerOil);
         Assert.Equal(0UL, (ulong)Duel.bossOil);
         Assert.Equal(1, (int)PlayerData.currentStage);
+        Assert.Equal(5, (int)PlayerData.stageUnlock);
     }
 }

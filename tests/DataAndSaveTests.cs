@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
@@ -18,6 +19,16 @@ public class DataAndSaveTests
         Assert.Equal(5000000000UL, csv.GetValueFromNormal("cost", 14));
         Assert.Equal(9000000000000UL, csv.GetValueFromNormal("cost", 20));
         Assert.Equal("15000000000", csv.SignificantFiguresToValidationUlongString("1.5E+10"));
+        Assert.Equal("1234567900000", csv.SignificantFiguresToValidationUlongString("1.2345679E+12"));
+        // A device whose decimal separator is a comma reads the same values.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(17000000000UL, csv.GetValueFromNormal("cost", 15));
+            Assert.Equal("15000000000", csv.SignificantFiguresToValidationUlongString("1.5E+10"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

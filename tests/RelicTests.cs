@@ -81,11 +81,14 @@ public class RelicTests
     {
         Play.Start();
         RelicManager.instance.AddRelicWithSort(3, 0);
+        Assert.Equal(new ulong[] { 170, 0, 0 }, RelicManager.instance.relicEffects);
         RelicManager.instance.AddRelicWithSort(1, 0);
         RelicManager.instance.AddRelicWithSort(2, 2);
         Assert.Equal(new ulong[] { 176, 0, 32 }, RelicManager.instance.relicEffects);
         RelicManager.instance.RemoveRelicWithSort(3, 0);
         Assert.Equal(new ulong[] { 6, 0, 32 }, RelicManager.instance.relicEffects);
+        RelicManager.instance.RemoveRelicWithSort(1, 0);
+        Assert.Equal(new ulong[] { 0, 0, 32 }, RelicManager.instance.relicEffects);
     }
 
     [Fact]

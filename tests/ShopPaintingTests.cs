@@ -136,4 +136,15 @@ public class ShopPaintingTests
         Assert.Equal(0f, Play.Find("PaintingPopup").transform.localScale.x, 2);
         Assert.Equal("Sprites/costume/0/red/frame3", Play.Get<AdvancedAnimator>("player").animationResources[0].name);
     }
+
+    [Fact]
+    public void AWornColourIsNotCarriedToACostumeThatLacksIt()
+    {
+        OpenPainting(() => PlayerData.currentCostumeColor = "red");
+        PlayerData.isCostumeUnlocked[0] = "br";
+        PlayerData.isCostumeUnlocked[1] = "b";
+        Play.Do("press PaintRight", "release PaintRight", "wait 0.5");
+        Assert.Equal("basic", (string)PlayerData.currentCostumeColor);
+        Assert.Equal("Sprites/costume/1/basic/frame3", Play.Get<AdvancedAnimator>("player").animationResources[0].name);
+    }
 }
