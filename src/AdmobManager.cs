@@ -30,7 +30,10 @@ public class AdmobManager : MonoBehaviour
             DontDestroyOnLoad(gameObject);
         }
         else
+        {
             Destroy(gameObject);
+            return;
+        }
         if (Application.platform == RuntimePlatform.Android)
         {
             rewardId = androidRewardId;

@@ -201,7 +201,7 @@ public class LandManager : MonoBehaviour {
 
         bool temp = false;int dest = 0;
         for (i = 0; i < allElement; i++) {
-            dest = Random.Range(i, allElement-1);
+            dest = Random.Range(i, allElement);
             temp = mapBoolArray[i];
             mapBoolArray[i] = mapBoolArray[dest];
             mapBoolArray[dest] = temp;

@@ -36,6 +36,7 @@ public class ObjectPooler : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         prefabsList = new Dictionary<string, Stack<GameObject>>();
 

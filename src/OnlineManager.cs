@@ -52,7 +52,7 @@ public class OnlineManager : MonoBehaviour
     IEnumerator LoginCoroutine(string id, string pw, UnityAction successCallback, UnityAction failCallback)
     {
         string encryptedPw = SHA256Hash(pw);
-        WWW wwwUrl = new WWW(serverAddress + "login?id=" + id + "&pw=" + encryptedPw);
+        WWW wwwUrl = new WWW(serverAddress + "login?id=" + System.Uri.EscapeDataString(id) + "&pw=" + encryptedPw);
         yield return wwwUrl;
 
         if (wwwUrl.text == "1")
@@ -80,7 +80,7 @@ public class OnlineManager : MonoBehaviour
     {
         string encryptedPw = SHA256Hash(pw);
 
-        string _address = serverAddress + "register?id="+id+"&pw="+encryptedPw;
+        string _address = serverAddress + "register?id="+System.Uri.EscapeDataString(id)+"&pw="+encryptedPw;
         WWW wwwUrl = new WWW(_address);
         yield return wwwUrl;
         if (wwwUrl.text == "1")
@@ -142,16 +142,16 @@ public class OnlineManager : MonoBehaviour
                 if (jsonId.Equals(PlayerData.userId))
                 {
                     myRank = (i + 1).ToString();
-                    switch (myRank)
+                    switch ((i + 1) % 100 / 10 == 1 ? "" : myRank.Substring(myRank.Length - 1))
                     {
                         case "1":
-                            myRank = "1st";
+                            myRank = myRank + "st";
                             break;
                         case "2":
-                            myRank = "2nd";
+                            myRank = myRank + "nd";
                             break;
                         case "3":
-                            myRank = "3rd";
+                            myRank = myRank + "rd";
                             break;
                         default:
                             myRank = myRank + "th";
@@ -247,7 +247,7 @@ public class OnlineManager : MonoBehaviour
     {
         WWW wwwUrl = new WWW(serverAddress + "getSave?id=" + PlayerData.userId);
         yield return wwwUrl;
-        if(wwwUrl.text == "-1")
+        if(wwwUrl.text == "-1" || !string.IsNullOrEmpty(wwwUrl.error))
         {
         }
         else

@@ -51,6 +51,7 @@ public class RelicDisplayManager : MonoBehaviour
     {
         if (isGamePaused)
         {
+            isGamePaused = false;
             StartGamePlay();
         }
         

@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using I2.Loc;
 
 public class StageSelectButtonScript : MonoBehaviour
 {
@@ -69,6 +70,8 @@ public class StageSelectButtonScript : MonoBehaviour
                 // Only the next chapter can be bought; the unlock is saved at once.
                 PlayerData.money -= (ulong)cost;
                 PlayerData.unlockChapter++;
+                nameText.GetComponent<Text>().text = LocalizationManager.GetTranslation("OilName" + (targStage + 1).ToString());
+                oilImage.GetComponent<Image>().color = Color.white;
                 SaveManager.SaveData();
             }
         }

@@ -51,8 +51,8 @@ public class TransitionManager : MonoBehaviour
             Destroy(gameObject);
         }
 
-        xRepeat = screenWidth / squareSize;
-        yRepeat = screenHeight / squareSize;
+        xRepeat = (screenWidth + squareSize - 1) / squareSize;
+        yRepeat = (screenHeight + squareSize - 1) / squareSize;
 
         transitionAllCount = xRepeat * yRepeat;
 

@@ -131,7 +131,7 @@ public class LayoutAlignAdjuster : MonoBehaviour
         {
             totalSize += properties[i].GetComponent<RectTransform>().sizeDelta.x;
         }
-        totalSize += GetComponent<HorizontalLayoutGroup>().spacing;
+        totalSize += GetComponent<HorizontalLayoutGroup>().spacing * (properties.Length - 1);
 
         GetComponent<HorizontalLayoutGroup>().padding.left = (int)(-totalSize) / 2;
     }
