@@ -1,6 +1,6 @@
 /*
  * Builds the game's two scenes in code, object by object, because the Unity scenes are not part
- * of the project (the list they follow is shared/scenes.md).
+ * of the project.
  */
 using System;
 using System.Collections.Generic;
@@ -48,11 +48,11 @@ public static class Scenes
     static T Make<T>(string name, GameObject parent, params Type[] comps) where T : Component => Make(name, parent, comps.Append(typeof(T)).ToArray()).GetComponent<T>();
     static T Root<T>(string name) where T : Component => Root(name, typeof(T)).GetComponent<T>();
 
-    static GameObject SR(string name, GameObject parent, float x, float y, params Type[] comps)
+    static GameObject SpriteObject(string name, GameObject parent, float x, float y, params Type[] comps)
     {
         var go = Make(name, parent, new[] { typeof(SpriteRenderer) }.Concat(comps).ToArray());
         go.transform.localPosition = new Vector3(x, y, 0);
-        go.GetComponent<SpriteRenderer>().sprite = Spr("Sprites/" + name);
+        go.GetComponent<SpriteRenderer>().sprite = LoadSprite("Sprites/" + name);
         return go;
     }
 
@@ -71,9 +71,9 @@ public static class Scenes
     }
 
     static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
-    static Sprite Spr(string path) => Resources.Load<Sprite>(path);
+    static Sprite LoadSprite(string path) => Resources.Load<Sprite>(path);
     static GameObject Scale(GameObject go, float x, float y) { go.transform.localScale = new Vector3(x, y, 1); return go; }
-    static void Color(GameObject go, Color c) { foreach (var g in go.GetComponents<Graphic>()) g.color = c; }
+    static void SetColor(GameObject go, Color c) { foreach (var g in go.GetComponents<Graphic>()) g.color = c; }
     static void NoRaycast(GameObject go) { foreach (var g in go.GetComponents<Graphic>()) g.raycastTarget = false; }
 
     static GameObject Tap(GameObject go, Object target, string method)
@@ -123,7 +123,7 @@ public static class Scenes
         Make("Bgm", null, typeof(AudioSource), typeof(BgmSystem));
         Make("FrameRateManager", null, typeof(FrameRateManager));
         var pooler = Make<ObjectPooler>("ObjectPooler", null);
-        var oilEffect = Prefab(SR("oilEffect", null, 0, 0, typeof(OilEffectScript)));
+        var oilEffect = Prefab(SpriteObject("oilEffect", null, 0, 0, typeof(OilEffectScript)));
         pooler.poolingPrefab = new[] { Prefab(UI("earnMoneyEffect", null, 0, 0, 300, 60, Txt, typeof(EarnMoneyEffectScript))), oilEffect };
         pooler.pooledObjects = new List<GameObject>();
         Make("EarnMoneyEffectManager", null, typeof(EarnMoneyEffectManager));
@@ -154,31 +154,31 @@ public static class Scenes
         Button("RelicDisplayClose", frame, 0, -280, relicDisplay, "HideDisplay", 250, 100);
         frame.SetActive(false);
 
-        var player = SR("player", null, 0, 0, typeof(AdvancedAnimator), typeof(SetPlayerCostume), typeof(PlayerMoveManager),
+        var player = SpriteObject("player", null, 0, 0, typeof(AdvancedAnimator), typeof(SetPlayerCostume), typeof(PlayerMoveManager),
             typeof(TouchManager), typeof(AutoDrilManager), typeof(PlayLevelUpEffect));
         var cam = Make("MainCamera", player, typeof(Camera), typeof(LandManager), typeof(BasecampObjects));
         cam.transform.localPosition = new Vector3(0, 0, -10);
         cam.GetComponent<Camera>().orthographicSize = 3;
-        SR("rocketArrow", player, 0, 0, typeof(NavigationRelic));
-        SR("chestArrow", player, 0, 0, typeof(ExpensiveTileNavigation));
+        SpriteObject("rocketArrow", player, 0, 0, typeof(NavigationRelic));
+        SpriteObject("chestArrow", player, 0, 0, typeof(ExpensiveTileNavigation));
         var move = player.GetComponent<PlayerMoveManager>();
         move.playerWalkSpeed = 0.05f;
         move.playerJetSpeed = 0.08f;
-        move.fireEffect = new[] { SR("fireEffectLeft", player, -0.25f, -0.45f), SR("fireEffectRight", player, 0.25f, -0.45f) };
+        move.fireEffect = new[] { SpriteObject("fireEffectLeft", player, -0.25f, -0.45f), SpriteObject("fireEffectRight", player, 0.25f, -0.45f) };
         var touch = player.GetComponent<TouchManager>();
-        touch.landHpBar = Scale(SR("landHpBar", player, 0, 0.9f), 0, 0);
-        SR("landHpFill", touch.landHpBar, 0, 0);
+        touch.landHpBar = Scale(SpriteObject("landHpBar", player, 0, 0.9f), 0, 0);
+        SpriteObject("landHpFill", touch.landHpBar, 0, 0);
         touch.oilEffect = oilEffect;
-        touch.destinationMarker = Prefab(SR("destinationMarker", null, 0, 0));
+        touch.destinationMarker = Prefab(SpriteObject("destinationMarker", null, 0, 0));
         touch.drilingParticle = Make("drilingParticle", player, typeof(ParticleSystem));
         var levelUp = player.GetComponent<PlayLevelUpEffect>();
-        levelUp.levelUpEffect = SR("levelUpEffect", player, 0, 0);
-        levelUp.levelUpEffect2 = SR("levelUpEffect2", player, 0, 0);
+        levelUp.levelUpEffect = SpriteObject("levelUpEffect", player, 0, 0);
+        levelUp.levelUpEffect2 = SpriteObject("levelUpEffect2", player, 0, 0);
         levelUp.levelUpEffect.GetComponent<SpriteRenderer>().color = levelUp.levelUpEffect2.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         var recallEffect = Make("recallEffect", player, typeof(ParticleSystem));
 
         var land = cam.GetComponent<LandManager>();
-        LandScript Tile(string name) => SR(name, null, 0, 0, typeof(LandScript), typeof(LandOilIndicator)).GetComponent<LandScript>();
+        LandScript Tile(string name) => SpriteObject(name, null, 0, 0, typeof(LandScript), typeof(LandOilIndicator)).GetComponent<LandScript>();
         var plain = Tile("land");
         plain.maxHp = -1;
         var oil = Tile("oilLand");
@@ -186,19 +186,19 @@ public static class Scenes
         var goodOil = Make<ParticleDestroyScript>("goodOilParticle", null, typeof(ParticleSystem));
         goodOil.duration = 2;
         oil.goodOilParticle = Prefab(goodOil.gameObject);
-        for (int i = 0; i < 3; i++) SR("oil", oil.gameObject, -0.25f + 0.25f * i, 0.3f + 0.1f * (i % 2));
+        for (int i = 0; i < 3; i++) SpriteObject("oil", oil.gameObject, -0.25f + 0.25f * i, 0.3f + 0.1f * (i % 2));
         land.lands = new[] { Prefab(plain.gameObject), Prefab(oil.gameObject) };
-        var rocket = SR("rocket", null, 0, 0);
-        Scale(SR("rocketFireLeft", rocket, -0.2f, -0.5f), 0, 0);
-        Scale(SR("rocketFireRight", rocket, 0.2f, -0.5f), 0, 0);
+        var rocket = SpriteObject("rocket", null, 0, 0);
+        Scale(SpriteObject("rocketFireLeft", rocket, -0.2f, -0.5f), 0, 0);
+        Scale(SpriteObject("rocketFireRight", rocket, 0.2f, -0.5f), 0, 0);
         land.rocketPrefab = Prefab(rocket);
-        land.chestPrefab = Prefab(SR("chest", null, 0, 0));
-        land.carpetPrefab = Prefab(SR("carpet", null, 0, 0));
+        land.chestPrefab = Prefab(SpriteObject("chest", null, 0, 0));
+        land.carpetPrefab = Prefab(SpriteObject("carpet", null, 0, 0));
         land.baseCampFont = Resources.Load<Font>("font");
         land.mapSize = 20;
         var camp = cam.GetComponent<BasecampObjects>();
-        camp.basecampObjects = new[] { "Relic", "Shop", "Ranking", "Launchpad", "Painting", "Tent" }.Select(n => Prefab(SR(n, null, 0, 0))).ToArray();
-        camp.oilDecoration = Prefab(SR("oilDecoration", null, 0, 0));
+        camp.basecampObjects = new[] { "Relic", "Shop", "Ranking", "Launchpad", "Painting", "Tent" }.Select(n => Prefab(SpriteObject(n, null, 0, 0))).ToArray();
+        camp.oilDecoration = Prefab(SpriteObject("oilDecoration", null, 0, 0));
         camp.portalEffect = Prefab(Make("portalEffect", null, typeof(ParticleSystem)));
 
         var hud = Root("Canvas");
@@ -237,19 +237,19 @@ public static class Scenes
         Tap(settingButton.gameObject, settingButton, "OpenFrame");
         Button("AutoDrilButton", hud, 450, -420, player.GetComponent<AutoDrilManager>(), "StartDrilling");
         Button("AutoDrilUpgrade", hud, 300, -420, player.GetComponent<AutoDrilManager>(), "UpgradeMinusDuration");
-        Color(Label("SavedText", hud, 780, -500, 300, 60, "Saved"), new Color(0, 0, 0, 0));
-        Color(levelUp.levelUpText = Label("levelUpText", hud, -760, 340, 300, 60, "LevelUp"), new Color(0, 0, 0, 0));
+        SetColor(Label("SavedText", hud, 780, -500, 300, 60, "Saved"), new Color(0, 0, 0, 0));
+        SetColor(levelUp.levelUpText = Label("levelUpText", hud, -760, 340, 300, 60, "LevelUp"), new Color(0, 0, 0, 0));
         var stageName = UI<StageNameAnimation>("StageName", hud, 0, 200, 1000, 200);
         stageName.decoLine = UI("decoLine", stageName.gameObject, 0, 60, 700, 6, Img);
         stageName.decoLine2 = UI("decoLine2", stageName.gameObject, 0, -60, 700, 6, Img);
         stageName.nameText = Label("stageNameText", stageName.gameObject, 0, 0, 900, 100, "StageName", typeof(LocalizationParamsManager));
         stageName.basecampText = Label("basecampText", stageName.gameObject, 0, 0, 900, 100, "BaseCamp");
 
-        SR("flashWhite", null, 0, 0, typeof(flashWhitePanelScript)).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        SpriteObject("flashWhite", null, 0, 0, typeof(flashWhitePanelScript)).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         Root("CloudCanvas");
         var cloud = UI("cloud", null, 0, 0, 300, 150, Img, typeof(CloudScript));
         NoRaycast(cloud);
-        cloud.GetComponent<CloudScript>().cloudSprites = new[] { Spr("Sprites/cloud0"), Spr("Sprites/cloud1"), Spr("Sprites/cloud2") };
+        cloud.GetComponent<CloudScript>().cloudSprites = new[] { LoadSprite("Sprites/cloud0"), LoadSprite("Sprites/cloud1"), LoadSprite("Sprites/cloud2") };
         Make<CloudManager>("CloudManager", null).cloudPrefab = Prefab(cloud);
 
         var shop = Root("ShopCanvas", typeof(ShopManager));
@@ -258,8 +258,8 @@ public static class Scenes
         {
             var c = UI<CategoryButtonScript>(n, category, -300 + 300 * i, 0, 280, 110, Img);
             c.categoryId = i;
-            c.GetComponent<Image>().sprite = c.originSprite = Spr("ui/categoryButton");
-            c.selectedSprite = Spr("ui/categoryButtonSelected");
+            c.GetComponent<Image>().sprite = c.originSprite = LoadSprite("ui/categoryButton");
+            c.selectedSprite = LoadSprite("ui/categoryButtonSelected");
             Tap(c.gameObject, c, "GetButtonTouched");
             return c;
         }).ToArray();
@@ -268,9 +268,9 @@ public static class Scenes
         {
             var b = UI<CostumeButton>("Costume" + i, costumeList, 716, -100 - 200 * i, 1300, 180, Img);
             b.buttonId = i;
-            b.blueButton = Spr("ui/blueButton");
-            b.orangeButton = Spr("ui/orangeButton");
-            UI("costumeIcon", b.gameObject, -150, 0, 150, 150, Img).GetComponent<Image>().sprite = Spr("Sprites/costume/" + i + "/basic/frame3");
+            b.blueButton = LoadSprite("ui/blueButton");
+            b.orangeButton = LoadSprite("ui/orangeButton");
+            UI("costumeIcon", b.gameObject, -150, 0, 150, 150, Img).GetComponent<Image>().sprite = LoadSprite("Sprites/costume/" + i + "/basic/frame3");
             UI("costumePrice", b.gameObject, 150, 0, 300, 100, Txt, typeof(Localize)).GetComponent<Text>().text = (30 * i).ToString();
             Tap(b.gameObject, b, "Touched");
         }
@@ -302,7 +302,7 @@ public static class Scenes
         GameObject Slot(string name, float x, float s)
         {
             var g = Scale(UI(name, display.gameObject, x, 59, 400, 400, Img), s, s);
-            if (s < 1) Color(g, new Color(0.6f, 0.6f, 0.6f));
+            if (s < 1) SetColor(g, new Color(0.6f, 0.6f, 0.6f));
             UI("lock", g, 0, 0, 150, 150, Img);
             return g;
         }
@@ -456,16 +456,16 @@ public static class Scenes
         boss.boss = Duelist("boss", 510, typeof(BossCostume), typeof(PlayerAnimationScriptInBossScene), typeof(BossScript));
         var clear = new Color(0, 0, 0, 0);
         boss.readyText = Scale(Label("readyText", canvas, 0, 250, 800, 150, "Ready"), 0, 0);
-        Color(boss.readyText, new Color(0, 0, 0, 1));
+        SetColor(boss.readyText, new Color(0, 0, 0, 1));
         boss.countingText = Scale(UI("countingText", canvas, 0, 0, 300, 300, Txt), 0, 0);
         boss.timeText = UI("timeText", canvas, 0, 430, 400, 100, Txt);
         boss.timeText.GetComponent<Text>().text = "00 : 15";
-        Color(boss.timeText, clear);
+        SetColor(boss.timeText, clear);
         boss.timeGraph = Scale(UI("timeGraph", canvas, 0, 360, 1200, 30, Img), 0, 1);
-        Color(boss.playerName = Label("playerName", canvas, -510, 320, 400, 80, "PlayerName"), clear);
-        Color(boss.bossName = Label("bossName", canvas, 510, 320, 400, 80, "BossName"), clear);
-        Color(boss.playerText = UI("playerText", canvas, -510, 196, 400, 80, Txt), clear);
-        Color(boss.bossText = UI("bossText", canvas, 510, 196, 400, 80, Txt), clear);
+        SetColor(boss.playerName = Label("playerName", canvas, -510, 320, 400, 80, "PlayerName"), clear);
+        SetColor(boss.bossName = Label("bossName", canvas, 510, 320, 400, 80, "BossName"), clear);
+        SetColor(boss.playerText = UI("playerText", canvas, -510, 196, 400, 80, Txt), clear);
+        SetColor(boss.bossText = UI("bossText", canvas, 510, 196, 400, 80, Txt), clear);
         boss.playerGraph = Scale(UI("playerGraph", canvas, -480, -450, 960, 60, Img), 0.5f, 1);
         boss.bossGraph = Scale(UI("bossGraph", canvas, 480, -450, 960, 60, Img), 0.5f, 1);
         boss.winParticle = Make("winParticle", canvas, typeof(ParticleSystem));

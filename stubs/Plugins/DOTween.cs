@@ -98,49 +98,49 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float L(float a, float b, float k) => a + (b - a) * k;
-        static Vector3 L(Vector3 a, Vector3 b, float k) => new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k));
+        static float Lerp(float a, float b, float k) => a + (b - a) * k;
+        static Vector3 Lerp(Vector3 a, Vector3 b, float k) => new Vector3(Lerp(a.x, b.x, k), Lerp(a.y, b.y, k), Lerp(a.z, b.z, k));
 
         public static Tween DOScale(this Transform t, float end, float duration) => t.DOScale(new Vector3(end, end, end), duration);
         public static Tween DOScale(this Transform t, Vector3 end, float duration)
         {
             Vector3 from = t.localScale;
-            return DOTween.Add(t, duration, k => t.localScale = L(from, end, k));
+            return DOTween.Add(t, duration, k => t.localScale = Lerp(from, end, k));
         }
         public static Tween DOScaleX(this Transform t, float end, float duration)
         {
             float from = t.localScale.x;
-            return DOTween.Add(t, duration, k => t.localScale = new Vector3(L(from, end, k), t.localScale.y, t.localScale.z));
+            return DOTween.Add(t, duration, k => t.localScale = new Vector3(Lerp(from, end, k), t.localScale.y, t.localScale.z));
         }
         public static Tween DOScaleY(this Transform t, float end, float duration)
         {
             float from = t.localScale.y;
-            return DOTween.Add(t, duration, k => t.localScale = new Vector3(t.localScale.x, L(from, end, k), t.localScale.z));
+            return DOTween.Add(t, duration, k => t.localScale = new Vector3(t.localScale.x, Lerp(from, end, k), t.localScale.z));
         }
         public static Tween DOMoveX(this Transform t, float end, float duration)
         {
             float from = t.position.x;
-            return DOTween.Add(t, duration, k => t.position = new Vector3(L(from, end, k), t.position.y, t.position.z));
+            return DOTween.Add(t, duration, k => t.position = new Vector3(Lerp(from, end, k), t.position.y, t.position.z));
         }
         public static Tween DOMoveY(this Transform t, float end, float duration)
         {
             float from = t.position.y;
-            return DOTween.Add(t, duration, k => t.position = new Vector3(t.position.x, L(from, end, k), t.position.z));
+            return DOTween.Add(t, duration, k => t.position = new Vector3(t.position.x, Lerp(from, end, k), t.position.z));
         }
         public static Tween DOLocalMoveX(this Transform t, float end, float duration)
         {
             float from = t.localPosition.x;
-            return DOTween.Add(t, duration, k => t.localPosition = new Vector3(L(from, end, k), t.localPosition.y, t.localPosition.z));
+            return DOTween.Add(t, duration, k => t.localPosition = new Vector3(Lerp(from, end, k), t.localPosition.y, t.localPosition.z));
         }
         public static Tween DOLocalMove(this Transform t, Vector3 end, float duration)
         {
             Vector3 from = t.localPosition;
-            return DOTween.Add(t, duration, k => t.localPosition = L(from, end, k));
+            return DOTween.Add(t, duration, k => t.localPosition = Lerp(from, end, k));
         }
         public static Tween DORotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = t.eulerAngles;
-            return DOTween.Add(t, duration, k => t.eulerAngles = L(from, end, k));
+            return DOTween.Add(t, duration, k => t.eulerAngles = Lerp(from, end, k));
         }
         public static Tween DOShakeRotation(this Transform t, float duration, float strength, int vibrato, float randomness, bool fadeOut)
         {
@@ -151,12 +151,12 @@ namespace DG.Tweening
         public static Tween DOSizeDelta(this RectTransform t, Vector2 end, float duration)
         {
             Vector3 from = t.sizeDelta;
-            return DOTween.Add(t, duration, k => t.sizeDelta = L(from, end, k));
+            return DOTween.Add(t, duration, k => t.sizeDelta = Lerp(from, end, k));
         }
         public static Tween DOOrthoSize(this Camera c, float end, float duration)
         {
             float from = c.orthographicSize;
-            return DOTween.Add(c, duration, k => c.orthographicSize = L(from, end, k));
+            return DOTween.Add(c, duration, k => c.orthographicSize = Lerp(from, end, k));
         }
 
         /// <summary>Jumps the target's tweens to their end, firing OnComplete.</summary>
