@@ -42,7 +42,7 @@ public class NavigationRelic : MonoBehaviour {
 
             var rot = Mathf.Atan(changeY / changeX);
 
-            rot *= 57.29578f;
+            rot *= Mathf.Rad2Deg;
             transform.eulerAngles = new Vector3(0, 0, rot - 90 * Mathf.Sign(changeX));
 
 
