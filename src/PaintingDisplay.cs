@@ -34,7 +34,7 @@ public class PaintingDisplay : MonoBehaviour {
     Coroutine rightCoroutine;
     Coroutine leftCoroutine;
 
-    public static new PaintingDisplay instance;
+    public static PaintingDisplay instance;
     bool isDisplayMoving = false;
 
     bool leftCoroutineStopFlag = false;
