@@ -18,7 +18,7 @@ public class BossScript : MonoBehaviour
     private void Start()
     {
         // For example, stage 3 gives 60 oil per tap.
-        power = (int)PlayerData.currentStage * 20;
+        power = PlayerData.currentStage * 20;
     }
 
     public void StartDrilling()

@@ -15,7 +15,7 @@ public class NavigationRelic : MonoBehaviour {
     }
 
     void CalcGpsPosition() {
-        if ((int)PlayerData.currentStage == 0) {
+        if (PlayerData.currentStage == 0) {
             transform.localScale = new Vector2(0, 0);
             return;
         }

@@ -35,7 +35,7 @@ public class PlayerAnimationScriptInBossScene : MonoBehaviour
     private void Start()
     {
         anim = GetComponent<AdvancedAnimator>();
-        power =(ObscuredULong)( (ulong)PlayerData.drilLevel + (ulong)PlayerData.earnLevel);
+        power = (ulong)PlayerData.drilLevel + (ulong)PlayerData.earnLevel;
     }
 
     public void ShowFire()

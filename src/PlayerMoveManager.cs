@@ -112,7 +112,7 @@ public class PlayerMoveManager : MonoBehaviour {
                 Vector2 PosIsLand = new Vector2(roundX, roundY);
 
 
-                if (Camera.main.GetComponent<LandManager>().rocketPosition == PosIsLand && (int)PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
+                if (Camera.main.GetComponent<LandManager>().rocketPosition == PosIsLand && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
                     Debug.Log("called");
                     callTileFunctionOnce = false;
                     //코루틴을 한바퀴 더 도는 게 아니라, 첫바퀴에서 달로 보내기 위해서 이렇게 해줌
@@ -135,11 +135,11 @@ public class PlayerMoveManager : MonoBehaviour {
                     StartCoroutine(CallRoomTransitionCoroutine());
                 }
 
-                if (Camera.main.GetComponent<LandManager>().chestPosition == PosIsLand && (int)PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
+                if (Camera.main.GetComponent<LandManager>().chestPosition == PosIsLand && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
                     PopupManager.instance.PopupWithPause(objectIndex.chest, null);
                     callTileFunctionOnce = false;
                 }
-                if ((int)PlayerData.currentStage == 0) {
+                if (PlayerData.currentStage == 0) {
                     for (int i = 0; i < Camera.main.GetComponent<LandManager>().portalPosition.Length; i++) {
                         Vector2 flag = Camera.main.GetComponent<LandManager>().portalPosition[i];
                         if (flag == PosIsLand && prevPos == PosIsLand) {

@@ -30,7 +30,7 @@ public class RebirthManager : MonoBehaviour
 
     public void Rebirth()
     {
-        int gachaCount = (int)(Mathf.Sqrt((int)(PlayerData.drilLevel)) / 10f);
+        int gachaCount = (int)(Mathf.Sqrt(PlayerData.drilLevel) / 10f);
         for(int i = 0; i < gachaCount; i++)
         {
             functionQueue.Enqueue(Gacha);

@@ -6,7 +6,7 @@ public class SetPlayerCostume : MonoBehaviour
 
     public void Awake()
     {
-        SetCostume((int)PlayerData.currentCostumeId, (string)PlayerData.currentCostumeColor);
+        SetCostume(PlayerData.currentCostumeId, PlayerData.currentCostumeColor);
     }
 
     public void SetCostume(int id, string col)

@@ -68,7 +68,7 @@ public class StageSelectButtonScript : MonoBehaviour
             if (PlayerData.money >= cost)
             {
                 // Only the next chapter can be bought; the unlock is saved at once.
-                PlayerData.money -= (ulong)cost;
+                PlayerData.money -= cost;
                 PlayerData.unlockChapter++;
                 nameText.GetComponent<Text>().text = LocalizationManager.GetTranslation("OilName" + (targStage + 1).ToString());
                 oilImage.GetComponent<Image>().color = Color.white;

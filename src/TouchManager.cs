@@ -66,7 +66,7 @@ public class TouchManager : MonoBehaviour
 
         drilingParticle.GetComponent<ParticleSystem>().Emit(1);
 
-        float currentHpPercent = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().Dril((int)PlayerData.drilLevel);
+        float currentHpPercent = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().Dril(PlayerData.drilLevel);
         float currentOilPercent = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().GetOilCountPercent();
         int currentOil = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().GetHp();
 

@@ -107,7 +107,7 @@ public class ChangeModeUi : MonoBehaviour
                     GameObject.Find("OilNameText").GetComponent<Text>().text = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().GetNameAndLevel();
                     GameObject.Find("OilNameText").GetComponent<Text>().color = Color.black;
 
-                    if (LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().properLevel > (int)PlayerData.drilLevel)
+                    if (LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().properLevel > PlayerData.drilLevel)
                     {
                         GameObject.Find("OilNameText").GetComponent<Text>().color = Color.red;
                     }
