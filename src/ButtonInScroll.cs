@@ -25,16 +25,13 @@ public class ButtonInScroll : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            Vector2 v2 = Input.mousePosition;
-            touchLocation = v2;
+            touchLocation = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
-            Vector2 v2 = Input.mousePosition;
-            endLocation = v2;
-            float distance = 0;
-            distance = Mathf.Sqrt(Mathf.Pow(touchLocation.x - endLocation.x, 2) + Mathf.Pow(touchLocation.y - endLocation.y, 2));
+            endLocation = Input.mousePosition;
+            float distance = Mathf.Sqrt(Mathf.Pow(touchLocation.x - endLocation.x, 2) + Mathf.Pow(touchLocation.y - endLocation.y, 2));
             ped.position = Input.mousePosition;
             List<RaycastResult> result = new List<RaycastResult>();
             gr.Raycast(ped, result);

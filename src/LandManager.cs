@@ -104,7 +104,7 @@ public class LandManager : MonoBehaviour {
             // other region
             mapBoolArray = MakeMapCellularAutomata();
 
-            int chapterInt = PlayerData.currentChapter+1, stageInt = PlayerData.currentChapter;
+            int chapterInt = PlayerData.currentChapter+1;
             int[] needStageCount = new int[6] {10, 12, 15, 20, 25, 40};
 
             int[] valueList = new int[3];

@@ -80,8 +80,7 @@ public class OnlineManager : MonoBehaviour
     {
         string encryptedPw = SHA256Hash(pw);
 
-        string _address = serverAddress + "register?id="+System.Uri.EscapeDataString(id)+"&pw="+encryptedPw;
-        WWW wwwUrl = new WWW(_address);
+        WWW wwwUrl = new WWW(serverAddress + "register?id="+System.Uri.EscapeDataString(id)+"&pw="+encryptedPw);
         yield return wwwUrl;
         if (wwwUrl.text == "1")
         {

@@ -19,15 +19,14 @@ public class PlayerData : MonoBehaviour {
     public static List<ObscuredString> relicList;
     
     public static string GetMoneyForIndicator(string val) {
-        string input = val;
         string output = string.Empty;
-        if (input.Length > 3) {
-            for (int i = 0; i < input.Length; i++) {
-                output = output.Insert(0, input[input.Length - 1 - i] + string.Empty);
+        if (val.Length > 3) {
+            for (int i = 0; i < val.Length; i++) {
+                output = output.Insert(0, val[val.Length - 1 - i] + string.Empty);
                 if ((i + 1) % 3 == 0) output = output.Insert(0, ",");
             }
         }
-        else output = input;
+        else output = val;
         if (output[0] == ',') output = output.Remove(0, 1);
         return output;
     }

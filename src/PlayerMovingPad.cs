@@ -14,10 +14,7 @@ public class PlayerMovingPad : MonoBehaviour {
     }
 
     public void GoVector(BaseEventData ev) {
-        float x = moveX;
-        float y = moveY;
-
-        GameObject.Find("player").GetComponent<PlayerMoveManager>().SetMovingVector(new Vector2(x, y));
+        GameObject.Find("player").GetComponent<PlayerMoveManager>().SetMovingVector(new Vector2(moveX, moveY));
 
         GetComponent<Image>().color = new Color(1, 1, 1, 0.9f);
     }

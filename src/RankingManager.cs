@@ -115,9 +115,6 @@ public class RankingManager : MonoBehaviour
             }
         }
 
-        string myRank;
-
-        myRank = OnlineManager.instance.myRank;
-        myRankText.GetComponent<Text>().text = myRank;
+        myRankText.GetComponent<Text>().text = OnlineManager.instance.myRank;
     }
 }

@@ -67,8 +67,6 @@ public class TouchManager : MonoBehaviour
         drilingParticle.GetComponent<ParticleSystem>().Emit(1);
 
         float currentHpPercent = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().Dril(PlayerData.drilLevel);
-        float currentOilPercent = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().GetOilCountPercent();
-        int currentOil = LandManager.mapArray[real_x, real_y].GetComponent<LandScript>().GetHp();
 
         if (currentHpPercent < 0) currentHpPercent = 0;
         landHpBar.transform.GetChild(0).localScale = new Vector3(currentHpPercent, 1, 1);

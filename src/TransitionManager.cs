@@ -234,8 +234,6 @@ public class TransitionManager : MonoBehaviour
                     {
                         for (int j = 0; j < yRepeat; j++)
                         {
-                            Vector2 temp = transitionPanels[i, j].transform.localPosition;
-
                             float posY = targSlope * ((i * squareSize - screenWidth / 2) - targX) + targY - screenHeight / 2;
 
                             if (slope > 0)
@@ -400,8 +398,6 @@ public class TransitionManager : MonoBehaviour
                     {
                         for (int j = 0; j < yRepeat; j++)
                         {
-                            Vector2 temp = transitionPanels[i, j].transform.localPosition;
-
                             float posY = targSlope * ((i * squareSize - screenWidth / 2) - targX) + targY - screenHeight / 2;
 
                             if (slope > 0)

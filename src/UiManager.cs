@@ -61,8 +61,6 @@ public class ChangeModeUi : MonoBehaviour
 
         if (!isTouched) return;
 
-        Vector2 currentPlayerPosition = GameObject.Find("player").GetComponent<TouchManager>().currentPosition;
-
         if (Camera.main.GetComponent<LandManager>().isValidGround())
         {
             {
