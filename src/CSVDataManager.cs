@@ -32,23 +32,23 @@ public class CSVDataManager : MonoBehaviour
         string result = str;
         if (str.Contains("E"))
         {
-            decimal a = decimal.Parse(result.Substring(0, result.IndexOf("E")), NumberStyles.Float, CultureInfo.InvariantCulture);
-            int b = int.Parse(result.Substring(result.IndexOf("+")+1, result.Length - result.IndexOf("+")-1));
+            decimal mantissa = decimal.Parse(result.Substring(0, result.IndexOf("E")), NumberStyles.Float, CultureInfo.InvariantCulture);
+            int exponent = int.Parse(result.Substring(result.IndexOf("+")+1, result.Length - result.IndexOf("+")-1));
             
-            int c = 0;
-            for (; c < b; c++)
+            int shift = 0;
+            for (; shift < exponent; shift++)
             {
-                if (a == decimal.Truncate(a))
+                if (mantissa == decimal.Truncate(mantissa))
                     break;
-                a *= 10;
+                mantissa *= 10;
             }
-            b -= c;
-            string d = string.Empty;
-            for (c = 0; c < b; c++)
+            exponent -= shift;
+            string zeros = string.Empty;
+            for (shift = 0; shift < exponent; shift++)
             {
-                d += "0";
+                zeros += "0";
             }
-            result = a.ToString("G29", CultureInfo.InvariantCulture) + d;
+            result = mantissa.ToString("G29", CultureInfo.InvariantCulture) + zeros;
         }
         return result;
     }

@@ -41,8 +41,8 @@ public class PlayerMoveManager : MonoBehaviour {
         CalcCurrentPos();
         ForDebug();
         if (canMove == true) {
-            var a = LandManager.instance.GetTileIsBlank((int)(currentPos.x + 0.5f), (int)(currentPos.y + 0.5f));
-            if (a == true) {
+            var isBlank = LandManager.instance.GetTileIsBlank((int)(currentPos.x + 0.5f), (int)(currentPos.y + 0.5f));
+            if (isBlank == true) {
                 playerSpeed = playerWalkSpeed;
                 var tileObject = LandManager.mapArray[(int)(currentPos.x + 0.5f), (int)(currentPos.y + 0.5f)];
                 tileObject.GetComponent<LandOilIndicator>().FadeOutOils();
@@ -109,10 +109,10 @@ public class PlayerMoveManager : MonoBehaviour {
 
                 int roundX = Mathf.RoundToInt(currentPos.x);
                 int roundY = Mathf.RoundToInt(currentPos.y);
-                Vector2 PosIsLand = new Vector2(roundX, roundY);
+                Vector2 tilePos = new Vector2(roundX, roundY);
 
 
-                if (Camera.main.GetComponent<LandManager>().rocketPosition == PosIsLand && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
+                if (Camera.main.GetComponent<LandManager>().rocketPosition == tilePos && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == tilePos) {
                     Debug.Log("called");
                     callTileFunctionOnce = false;
                     //코루틴을 한바퀴 더 도는 게 아니라, 첫바퀴에서 달로 보내기 위해서 이렇게 해줌
@@ -135,14 +135,14 @@ public class PlayerMoveManager : MonoBehaviour {
                     StartCoroutine(CallRoomTransitionCoroutine());
                 }
 
-                if (Camera.main.GetComponent<LandManager>().chestPosition == PosIsLand && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == PosIsLand) {
+                if (Camera.main.GetComponent<LandManager>().chestPosition == tilePos && PlayerData.currentStage != 0 && callTileFunctionOnce == true && prevPos == tilePos) {
                     PopupManager.instance.PopupWithPause(objectIndex.chest, null);
                     callTileFunctionOnce = false;
                 }
                 if (PlayerData.currentStage == 0) {
                     for (int i = 0; i < Camera.main.GetComponent<LandManager>().portalPosition.Length; i++) {
-                        Vector2 flag = Camera.main.GetComponent<LandManager>().portalPosition[i];
-                        if (flag == PosIsLand && prevPos == PosIsLand) {
+                        Vector2 portal = Camera.main.GetComponent<LandManager>().portalPosition[i];
+                        if (portal == tilePos && prevPos == tilePos) {
                             if (Camera.main.GetComponent<BasecampObjects>().basecampFunctions != null) {
                                 if (Camera.main.GetComponent<BasecampObjects>().basecampFunctions[i] != null && callTileFunctionOnce == true) {
                                     Camera.main.GetComponent<BasecampObjects>().basecampFunctions[i]();

@@ -49,17 +49,17 @@ public class RankingManager : MonoBehaviour
         string returnNumString = string.Empty;
         if ((OnlineManager.instance.score != null) && OnlineManager.instance.score.Length > 0)
         {
-            bool b = false;
+            bool found = false;
             int k;
             for (k = 0; k < OnlineManager.instance.score.Length; k++)
             {
                 if (PlayerData.highestDrilLevel >= OnlineManager.instance.score[k])
                 {
-                    b = true;
+                    found = true;
                     break;
                 }
             }
-            if (b)
+            if (found)
             {
                 switch (k)
                 {

@@ -37,11 +37,11 @@ public class RelicManager : MonoBehaviour {
     public int[] Gacha(float[] percentages, int lowestLevel) {
         int[] relic = new int[2];
         float rand = Random.Range(0f, 1f);
-        float tempft = 0;
+        float cumulative = 0;
 
         for (int i = 0;i < percentages.Length; i++) {
-            tempft+=percentages[i];
-            if(tempft>=rand){
+            cumulative+=percentages[i];
+            if(cumulative>=rand){
                 relic[0] = i;
                 relic[1] = Random.Range(0,instance.relicCount);
                 return relic;
