@@ -107,9 +107,9 @@ public static class Scenes
 
     static void Transition()
     {
-        var tm = Root<TransitionManager>("TransitionCanvas");
-        tm.transitionPrefab = Prefab(Scale(UI("transitionPanel", null, 0, 0, 150, 150, Img), 0, 0));
-        tm.squareSize = 120;
+        var transition = Root<TransitionManager>("TransitionCanvas");
+        transition.transitionPrefab = Prefab(Scale(UI("transitionPanel", null, 0, 0, 150, 150, Img), 0, 0));
+        transition.squareSize = 120;
     }
 
     static void BuildGameScene()
@@ -371,57 +371,57 @@ public static class Scenes
 
         var stages = Root("StageSelectCanvas");
         var stageButton = UI("stageButton", null, 0, 0, 400, 560, Img, typeof(StageSelectButtonScript), typeof(ButtonInScroll));
-        var sb = stageButton.GetComponent<StageSelectButtonScript>();
-        sb.nameText = UI("stageName", stageButton, 0, 200, 380, 80, Txt);
-        sb.oilImage = UI("stageOil", stageButton, 0, 40, 200, 200, Img);
-        sb.infText = UI("stageInfo", stageButton, 0, -120, 380, 70, Txt);
-        sb.oilCost = UI("stageCost", stageButton, 0, -200, 380, 80, Img);
-        UI("stageCostText", sb.oilCost, 0, 0, 380, 80, Txt);
+        var stageScript = stageButton.GetComponent<StageSelectButtonScript>();
+        stageScript.nameText = UI("stageName", stageButton, 0, 200, 380, 80, Txt);
+        stageScript.oilImage = UI("stageOil", stageButton, 0, 40, 200, 200, Img);
+        stageScript.infText = UI("stageInfo", stageButton, 0, -120, 380, 70, Txt);
+        stageScript.oilCost = UI("stageCost", stageButton, 0, -200, 380, 80, Img);
+        UI("stageCostText", stageScript.oilCost, 0, 0, 380, 80, Txt);
         foreach (Transform t in stageButton.transform) { NoRaycast(t.gameObject); foreach (Transform c in t) NoRaycast(c.gameObject); }
-        stageButton.GetComponent<ButtonInScroll>().touchFunction.AddPersistentListener(sb, "SetStage");
+        stageButton.GetComponent<ButtonInScroll>().touchFunction.AddPersistentListener(stageScript, "SetStage");
         UI<StageSelectUiManager>("StageSelectContent", stages, -850, 300, 1700, 0).buttonPrefab = Prefab(stageButton);
         CloseButton("StageSelectClose", stages, 850, 450);
         stages.SetActive(false);
 
         var ranking = Root("RankingCanvas");
-        var rm = UI<RankingManager>("RankingContent", ranking, -654, 350, 1308, 310);
+        var rankingManager = UI<RankingManager>("RankingContent", ranking, -654, 350, 1308, 310);
         var row = UI("rankingRow", null, 0, 0, 1300, 130, Img);
         UI("rankId", row, -350, 0, 500, 100, Txt);
         UI("rankScore", row, 150, 0, 300, 100, Txt);
         UI("rankPlace", row, 500, 0, 200, 100, Txt);
-        rm.rankingPanelPrefab = Prefab(row);
-        rm.myRankText = UI("myRankText", ranking, 200, -430, 400, 100, Txt);
-        rm.rankingPanel = Label("rankingPanel", ranking, -200, -430, 400, 100, "MyRank");
+        rankingManager.rankingPanelPrefab = Prefab(row);
+        rankingManager.myRankText = UI("myRankText", ranking, 200, -430, 400, 100, Txt);
+        rankingManager.rankingPanel = Label("rankingPanel", ranking, -200, -430, 400, 100, "MyRank");
         var login = UI<RankingLoginButton>("RankingLoginButton", ranking, 0, 0, 400, 120, Img);
         login.rankingFrame = ranking;
         Tap(login.gameObject, login, "Touched");
-        rm.loginButton = login.gameObject;
-        rm.loadingText = Label("loadingText", ranking, 0, 0, 600, 100, "Loading");
+        rankingManager.loginButton = login.gameObject;
+        rankingManager.loadingText = Label("loadingText", ranking, 0, 0, 600, 100, "Loading");
         CloseButton("RankingClose", ranking, 850, 450);
         ranking.SetActive(false);
 
         var setting = Root("SettingCanvas", typeof(SettingUiManager));
-        var sm = setting.GetComponent<SettingUiManager>();
-        sm.buttonFrame = UI("ButtonFrame", setting, 0, 0, 800, 600, Img);
-        Button("RegisterFrameButton", sm.buttonFrame, 0, 100, sm, "RegisterFrameButtonPressed", 500, 120);
-        Button("LoginFrameButton", sm.buttonFrame, 0, -100, sm, "LoginFrameButtonPressed", 500, 120);
-        sm.registerFrame = UI("RegisterFrame", setting, 0, 0, 800, 600, Img);
-        sm.registerId = UI("RegisterId", sm.registerFrame, 0, 150, 600, 100, Img, typeof(InputField));
-        sm.registerPw = UI("RegisterPw", sm.registerFrame, 0, 20, 600, 100, Img, typeof(InputField));
-        Button("RegisterButton", sm.registerFrame, 150, -150, sm, "RegisterButtonPressed", 250, 100);
-        Button("RegisterBack", sm.registerFrame, -150, -150, sm, "BackButtonPressed", 250, 100);
-        sm.loginFrame = UI("LoginFrame", setting, 0, 0, 800, 600, Img);
-        sm.loginId = UI("LoginId", sm.loginFrame, 0, 150, 600, 100, Img, typeof(InputField));
-        sm.loginPw = UI("LoginPw", sm.loginFrame, 0, 20, 600, 100, Img, typeof(InputField));
-        Button("LoginButton", sm.loginFrame, 150, -150, sm, "LoginButtonPressed", 250, 100);
-        Button("LoginBack", sm.loginFrame, -150, -150, sm, "BackButtonPressed", 250, 100);
-        sm.userFrame = UI("UserFrame", setting, 0, 0, 800, 600, Img);
-        sm.userIdText = UI("userIdText", sm.userFrame, 0, 150, 600, 80, Txt);
+        var settingUi = setting.GetComponent<SettingUiManager>();
+        settingUi.buttonFrame = UI("ButtonFrame", setting, 0, 0, 800, 600, Img);
+        Button("RegisterFrameButton", settingUi.buttonFrame, 0, 100, settingUi, "RegisterFrameButtonPressed", 500, 120);
+        Button("LoginFrameButton", settingUi.buttonFrame, 0, -100, settingUi, "LoginFrameButtonPressed", 500, 120);
+        settingUi.registerFrame = UI("RegisterFrame", setting, 0, 0, 800, 600, Img);
+        settingUi.registerId = UI("RegisterId", settingUi.registerFrame, 0, 150, 600, 100, Img, typeof(InputField));
+        settingUi.registerPw = UI("RegisterPw", settingUi.registerFrame, 0, 20, 600, 100, Img, typeof(InputField));
+        Button("RegisterButton", settingUi.registerFrame, 150, -150, settingUi, "RegisterButtonPressed", 250, 100);
+        Button("RegisterBack", settingUi.registerFrame, -150, -150, settingUi, "BackButtonPressed", 250, 100);
+        settingUi.loginFrame = UI("LoginFrame", setting, 0, 0, 800, 600, Img);
+        settingUi.loginId = UI("LoginId", settingUi.loginFrame, 0, 150, 600, 100, Img, typeof(InputField));
+        settingUi.loginPw = UI("LoginPw", settingUi.loginFrame, 0, 20, 600, 100, Img, typeof(InputField));
+        Button("LoginButton", settingUi.loginFrame, 150, -150, settingUi, "LoginButtonPressed", 250, 100);
+        Button("LoginBack", settingUi.loginFrame, -150, -150, settingUi, "BackButtonPressed", 250, 100);
+        settingUi.userFrame = UI("UserFrame", setting, 0, 0, 800, 600, Img);
+        settingUi.userIdText = UI("userIdText", settingUi.userFrame, 0, 150, 600, 80, Txt);
         var onlineTarget = OnlineManager.instance ? OnlineManager.instance : online;
-        Button("CloudSaveButton", sm.userFrame, -150, -100, onlineTarget, "SaveCloud", 250, 100);
-        Button("CloudLoadButton", sm.userFrame, 150, -100, onlineTarget, "LoadFromCloud", 250, 100);
+        Button("CloudSaveButton", settingUi.userFrame, -150, -100, onlineTarget, "SaveCloud", 250, 100);
+        Button("CloudLoadButton", settingUi.userFrame, 150, -100, onlineTarget, "LoadFromCloud", 250, 100);
         Button("SettingClose", setting, 850, 450, settingButton, "CloseFrame", 120, 120);
-        foreach (var f in new[] { sm.registerFrame, sm.loginFrame, sm.userFrame }) f.SetActive(false);
+        foreach (var f in new[] { settingUi.registerFrame, settingUi.loginFrame, settingUi.userFrame }) f.SetActive(false);
         setting.SetActive(false);
 
         shopButton.ShopCanvas = shop;
